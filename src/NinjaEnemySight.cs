@@ -86,11 +86,12 @@ public class NinjaEnemySight : MonoBehaviour
                 if (!(TheNinjaScript.isAtRightEnemyBound) && !(TheNinjaScript.isAtLeftEnemyBound) && !(NinjaMovementScript.Instance.isInvisible))
                 {
                     HasSeen = true;
-                    CurrentEnemyState = 2;
-                    // While the player stays seen, this runs every physics step, forcing state 2
-                    // and clearing the flag, so the state-2 entry branch below runs again each
-                    // step.
-                    TransitionedToShootWhileRunning = false;
+                    // Starts the chase once; in states 1 and 2 the branches below switch between them.
+                    if (CurrentEnemyState != 1 && CurrentEnemyState != 2)
+                    {
+                        CurrentEnemyState = 2;
+                        TransitionedToShootWhileRunning = false;
+                    }
                 }
             }
         }

@@ -55,11 +55,11 @@ public class JobTests
     {
         Put(6);
         Run(5);
-        Put(EnemyX + 3, invisible: true);
+        Put(EnemyX + 3);
         Run(5);
         AssertState(1, "Shoot", 6);
         Assert.Equal(0, VelocityX);
-        Put(EnemyX + 5, invisible: true);
+        Put(EnemyX + 5);
         Run(5);
         AssertState(2, "ShootWhileRunning", 6);
     }
