@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The jobs of shared/DESIGN.md in the example's scene; one class, as the loop is static.
+// The game's jobs in the example's scene; one class, as the loop is static.
 public class JobTests
 {
     readonly NinjaScene scene = new();
